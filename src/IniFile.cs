@@ -19,8 +19,7 @@ namespace SoldaTec
         public string Read(string section, string key, string def)
         {
             List<string> lines = ReadLines();
-            int sectionEnd;
-            int index = Find(lines, section, key, out sectionEnd);
+            int index = Find(lines, section, key, out _);
 
             if (index < 0)
                 return def;
@@ -31,8 +30,7 @@ namespace SoldaTec
         public void Write(string section, string key, string value)
         {
             List<string> lines = ReadLines();
-            int sectionEnd;
-            int index = Find(lines, section, key, out sectionEnd);
+            int index = Find(lines, section, key, out int sectionEnd);
 
             if (index >= 0)
             {
