@@ -112,12 +112,12 @@ private void ExtractRar(string rarFile, string destination)
     }
 
     string rarPath =
-        System.IO.Path.Combine(
+        Path.Combine(
             AppDomain.CurrentDomain.BaseDirectory,
             "Fix.rar"
         );
 
-    if (!System.IO.File.Exists(rarPath))
+    if (!File.Exists(rarPath))
     {
         MessageBox.Show(
             "Fix.rar was not found!",
