@@ -47,17 +47,15 @@ namespace SoldaTec
                 img.Height = 96;
                 img.Stretch = System.Windows.Media.Stretch.Uniform;
 
-                BitmapImage bmp =
+                img.Source =
                     new BitmapImage(new Uri(Path.GetFullPath(file)));
-
-                img.Source = bmp;
 
                 // TEXT
 
                 var txt = new TextBlock();
                 txt.Text = fileName;
                 txt.Foreground = System.Windows.Media.Brushes.White;
-                txt.HorizontalAlignment = System.Windows.HorizontalAlignment.Center;
+                txt.HorizontalAlignment = HorizontalAlignment.Center;
 
                 // ADD
 
